@@ -1,0 +1,7 @@
+namespace ProductionZoneTemplatesApp.Data;
+
+public enum ZoneTemplateType
+{
+    Production,
+    Delivery
+}

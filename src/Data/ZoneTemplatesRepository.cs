@@ -1,0 +1,44 @@
+namespace ProductionZoneTemplatesApp.Data;
+
+public enum ZoneTemplateType
+{
+    Production = 0,
+    Gol = 1,
+    CurataenieVara = 2,
+    ControlCalitate = 3
+}
+
+public static class ZoneTemplatesRepository
+{
+    private sealed class GetResp
+    {
+        public Dictionary<string, int> data { get; set; } = new();
+    }
+
+    private sealed class SetReq
+    {
+        public int zoneId { get; set; }
+        public int storeId { get; set; }
+        public int templateType { get; set; }
+    }
+
+    public static async Task<ZoneTemplateType> GetTemplateAsync(int zoneId)
+    {
+        var resp = await ApiHttp.GetAsync<Dictionary<string, int>>($"/api/zone-templates?zoneId={zoneId}");
+        if (resp == null || resp.Count == 0)
+            return ZoneTemplateType.Production;
+
+        var val = resp.Values.FirstOrDefault();
+        return (ZoneTemplateType)val;
+    }
+
+    public static async Task SetTemplateAsync(int zoneId, ZoneTemplateType t)
+    {
+        await ApiHttp.PostAsync("/api/zone-templates/set", new SetReq
+        {
+            zoneId = zoneId,
+            storeId = 1,
+            templateType = (int)t
+        });
+    }
+}

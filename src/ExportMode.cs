@@ -1,0 +1,7 @@
+namespace ProductionZoneTemplatesApp;
+
+public enum ExportMode
+{
+    Production,
+    Delivery
+}
