@@ -25,3 +25,17 @@ public class ActivationResult
     public string CompanyName { get; set; } = "";
     public string Message { get; set; } = "";
 }
+
+/// <summary>
+/// Argumentele evenimentului ILicenseService.LicenseStatusChanged
+/// </summary>
+public class LicenseStatusEventArgs : EventArgs
+{
+}
+
+/// <summary>
+/// Argumentele evenimentului ILicenseService.ApplicationBlocked
+/// </summary>
+public class BlockEventArgs : EventArgs
+{
+}

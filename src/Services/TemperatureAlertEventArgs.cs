@@ -1,5 +1,4 @@
 using System;
-using LibreHardwareMonitor.Hardware;
 
 namespace ProductionZoneTemplatesApp.Services
 {

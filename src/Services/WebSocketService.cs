@@ -45,6 +45,10 @@ namespace ProductionZoneTemplatesApp.Services
         public WsRemoteCommandEventArgs(string commandJson) { CommandJson = commandJson; }
     }
 
+    public class WebSocketMessage
+    {
+    }
+
     public class NotificationMessage : WebSocketMessage
     {
         public string Title { get; set; }

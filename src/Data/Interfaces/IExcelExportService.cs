@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ProductionZoneTemplatesApp.Data.Models;
 
 namespace ProductionZoneTemplatesApp.Data.Interfaces
 {

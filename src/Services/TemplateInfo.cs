@@ -1,0 +1,8 @@
+namespace ProductionZoneTemplatesApp.Services;
+
+/// <summary>
+/// Template-ul aplicat interfeței (ITemplateManager).
+/// </summary>
+public class TemplateInfo
+{
+}

@@ -1,0 +1,8 @@
+namespace ProductionZoneTemplatesApp.Services;
+
+/// <summary>
+/// Setările unei zone (ISettingsManager).
+/// </summary>
+public class ZoneSettings
+{
+}
