@@ -525,6 +525,7 @@ namespace ProductionZoneTemplatesApp.Data
                 .Replace("/", "")
                 .Replace("?", "")
                 .Replace("*", "")
+                .Replace(":", "")
                 .Replace("[", "")
                 .Replace("]", "");
 

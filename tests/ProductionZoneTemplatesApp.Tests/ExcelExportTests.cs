@@ -25,7 +25,7 @@ public class ExcelExportTests
         };
         var path = TempXlsx();
 
-        ExcelExportService.Instance.ExportProduction(path, settings, "Zona/1 [A]", products,
+        ExcelExportService.Instance.ExportProduction(path, settings, "Zona/1: [A]", products,
             demand: new() { [1] = 5 }, remaining: new() { [1] = 3 }, stock: new() { [3] = 2 }, produced: new());
 
         using var wb = new XLWorkbook(path);
