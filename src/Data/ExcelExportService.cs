@@ -145,7 +145,7 @@ namespace ProductionZoneTemplatesApp.Data
                 if (settings.HideZeroProducts)
                 {
                     displayProducts = products.Where(p =>
-                        routeData.Values.Any(rd => rd.ContainsKey(p.Id) && rd[p.Id] > 0)
+                        routes.Any(r => routeData.TryGetValue(r.Id, out var rd) && rd.ContainsKey(p.Id) && rd[p.Id] > 0)
                     ).ToList();
                 }
 
@@ -230,8 +230,8 @@ namespace ProductionZoneTemplatesApp.Data
 
                     int grandTotal = 0;
                     foreach (var p in displayProducts)
-                        foreach (var rd in routeData.Values)
-                            if (rd.TryGetValue(p.Id, out int q)) grandTotal += q;
+                        foreach (var route in routes)
+                            if (routeData.TryGetValue(route.Id, out var rd) && rd.TryGetValue(p.Id, out int q)) grandTotal += q;
 
                     WriteQtyCell(ws, currentRow, routes.Count + 2, grandTotal, settings);
                     ws.Cell(currentRow, routes.Count + 2).Style.Font.Bold = true;

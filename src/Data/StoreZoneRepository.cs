@@ -30,12 +30,8 @@ namespace ProductionZoneTemplatesApp.Data
 
         public static async Task<bool> IsMappingEnabledAsync()
         {
-            try
-            {
-                var val = await ApiHttp.GetAsync<MappingSettingDto>("/api/settings/store-zone-mapping");
-                return val?.use_store_zone_mapping ?? false;
-            }
-            catch { return false; }
+            var val = await ApiHttp.GetAsync<MappingSettingDto>("/api/settings/store-zone-mapping");
+            return val?.use_store_zone_mapping ?? false;
         }
 
         public static async Task<bool> SetMappingEnabledAsync(bool enabled)
@@ -50,22 +46,14 @@ namespace ProductionZoneTemplatesApp.Data
 
         public static async Task<List<StoreZoneDto>> GetAllAsync(int? storeId = null, int? zoneId = null)
         {
-            try
-            {
-                var path = "/api/store-zones";
-                if (storeId.HasValue) path += $"?storeId={storeId.Value}"; else if (zoneId.HasValue) path += $"?zoneId={zoneId.Value}";
-                return await ApiHttp.GetAsync<List<StoreZoneDto>>(path) ?? new List<StoreZoneDto>();
-            }
-            catch { return new List<StoreZoneDto>(); }
+            var path = "/api/store-zones";
+            if (storeId.HasValue) path += $"?storeId={storeId.Value}"; else if (zoneId.HasValue) path += $"?zoneId={zoneId.Value}";
+            return await ApiHttp.GetAsync<List<StoreZoneDto>>(path) ?? new List<StoreZoneDto>();
         }
 
         public static async Task<List<ZoneInfoDto>> GetZonesForStoreAsync(int storeId)
         {
-            try
-            {
-                return await ApiHttp.GetAsync<List<ZoneInfoDto>>($"/api/stores/{storeId}/zones") ?? new List<ZoneInfoDto>();
-            }
-            catch { return new List<ZoneInfoDto>(); }
+            return await ApiHttp.GetAsync<List<ZoneInfoDto>>($"/api/stores/{storeId}/zones") ?? new List<ZoneInfoDto>();
         }
 
         public static async Task<bool> AddAsync(int storeId, int zoneId)

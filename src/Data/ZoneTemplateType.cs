@@ -2,6 +2,8 @@ namespace ProductionZoneTemplatesApp.Data;
 
 public enum ZoneTemplateType
 {
-    Production,
-    Delivery
+    Production = 0,
+    Gol = 1,
+    CurataenieVara = 2,
+    ControlCalitate = 3
 }

@@ -1,13 +1,5 @@
 namespace ProductionZoneTemplatesApp.Data;
 
-public enum ZoneTemplateType
-{
-    Production = 0,
-    Gol = 1,
-    CurataenieVara = 2,
-    ControlCalitate = 3
-}
-
 public static class ZoneTemplatesRepository
 {
     private sealed class GetResp

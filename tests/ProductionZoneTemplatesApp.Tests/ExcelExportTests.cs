@@ -38,15 +38,19 @@ public class ExcelExportTests
     }
 
     [Fact]
-    public void Delivery_export_totals_each_product_and_each_route()
+    public void Delivery_export_totals_each_product_and_each_shown_route()
     {
         var settings = new ExcelExportSettings { BlankForZero = false };
         var routes = new List<RouteLite> { new() { Id = 10, Name = "Ruta Nord" }, new() { Id = 20, Name = "Ruta Sud" } };
-        var products = new List<ProductLite> { new() { Id = 1, Name = "Paine" }, new() { Id = 2, Name = "Covrig" } };
+        var products = new List<ProductLite>
+        {
+            new() { Id = 1, Name = "Paine" }, new() { Id = 2, Name = "Covrig" }, new() { Id = 3, Name = "Chifla" }
+        };
         var routeData = new Dictionary<int, Dictionary<int, int>>
         {
             [10] = new() { [1] = 2, [2] = 3 },
-            [20] = new() { [1] = 4 }
+            [20] = new() { [1] = 4 },
+            [30] = new() { [1] = 7, [3] = 1 } // rută care nu e afișată
         };
         var path = TempXlsx();
 

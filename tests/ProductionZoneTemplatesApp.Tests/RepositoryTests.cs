@@ -96,12 +96,12 @@ public class RepositoryTests
     }
 
     [Fact]
-    public async Task Store_zone_mapping_server_error_gives_false_or_an_empty_list()
+    public async Task Store_zone_mapping_server_error_fails_reads_and_gives_false_for_changes()
     {
         using var api = new TestApi(_ => (500, ""));
 
-        Assert.False(await StoreZoneRepository.IsMappingEnabledAsync());
+        await Assert.ThrowsAsync<HttpRequestException>(StoreZoneRepository.IsMappingEnabledAsync);
         Assert.False(await StoreZoneRepository.AddAsync(2, 3));
-        Assert.Empty(await StoreZoneRepository.GetAllAsync(storeId: 2));
+        await Assert.ThrowsAsync<HttpRequestException>(() => StoreZoneRepository.GetAllAsync(storeId: 2));
     }
 }
