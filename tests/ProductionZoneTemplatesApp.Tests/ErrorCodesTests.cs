@@ -10,6 +10,7 @@ public class ErrorCodesTests
     [InlineData(500, "/api/stores", "E9500")]
     [InlineData(500, "/api/zones/?sort=name", "E3001")]
     [InlineData(null, "/api/zones", "E9001")]
+    [InlineData(409, "/api/stores", "E9999")]
     public void Resolve_picks_the_most_specific_entry(int? status, string url, string code)
     {
         Assert.Equal(code, ErrorCodes.Resolve(status, url).Code);

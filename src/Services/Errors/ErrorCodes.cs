@@ -109,6 +109,7 @@ namespace ProductionZoneTemplatesApp.Services.Errors
         private static int Score(Entry e, int? status, string normalizedUrl)
         {
             if (e.HttpStatus != null && e.HttpStatus != status) return -1;
+            if (e.Code == "E9001" && status != null) return -1; // doar erori de rețea, fără răspuns HTTP
             if (!MatchesPattern(e.EndpointPattern, normalizedUrl)) return -1;
 
             int score = 0;
