@@ -37,8 +37,12 @@ public static class CursorGlowBehavior
 
         if ((bool)e.NewValue)
         {
-            fe.Loaded += (_, _) =>
+            RoutedEventHandler onLoaded = (_, _) =>
             {
+                if (!GetIsEnabled(fe)) return;
+                // Injected on an earlier load: show it again instead of adding another overlay and handlers
+                if (fe.GetValue(OverlayProperty) is Rectangle existing) { existing.Visibility = Visibility.Visible; return; }
+
                 // Get the visual container to inject into. 
                 Panel? panel = fe as Panel;
                 if (panel == null && fe is Border b && b.Child is Panel child) panel = child;
@@ -80,6 +84,13 @@ public static class CursorGlowBehavior
                 fe.MouseLeave += (_, _) => overlay.BeginAnimation(UIElement.OpacityProperty,
                     MicroInteractions.CreateDoubleTo(0, MicroInteractions.Slow));
             };
+            fe.Loaded += onLoaded;
+            // Enabled after the element has loaded: Loaded won't fire again
+            if (fe.IsLoaded) onLoaded(fe, new RoutedEventArgs());
+        }
+        else if (fe.GetValue(OverlayProperty) is Rectangle overlay)
+        {
+            overlay.Visibility = Visibility.Collapsed;
         }
     }
 

@@ -75,9 +75,16 @@ public static class ShimmerBehavior
             // Restore original background
             if (fe is Control control)
             {
+                // Stop the endless offset animations of the shimmer brush
+                if (control.Background is LinearGradientBrush shimmer && !shimmer.IsFrozen)
+                    foreach (var gs in shimmer.GradientStops)
+                        gs.BeginAnimation(GradientStop.OffsetProperty, null);
+
                 var orig = fe.GetValue(OriginalBrushProperty) as Brush;
                 if (orig != null)
                     control.Background = orig;
+                else
+                    control.ClearValue(Control.BackgroundProperty);
             }
         }
     }

@@ -23,11 +23,28 @@ public static class ShineBehavior
 
     private static void OnIsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        if (d is not FrameworkElement fe || (bool)e.NewValue is false)
+        if (d is not FrameworkElement fe)
             return;
 
-        fe.Loaded += (_, _) =>
+        if ((bool)e.NewValue is false)
         {
+            if (fe.GetValue(ShineRectProperty) is Rectangle hidden)
+                hidden.Visibility = Visibility.Collapsed;
+            return;
+        }
+
+        RoutedEventHandler onLoaded = (_, _) =>
+        {
+            if (!GetIsEnabled(fe))
+                return;
+
+            // Added on an earlier load: show it again instead of adding another rectangle and handler
+            if (fe.GetValue(ShineRectProperty) is Rectangle existing)
+            {
+                existing.Visibility = Visibility.Visible;
+                return;
+            }
+
             // Find the grid/panel to overlay the shine rectangle onto
             Panel? panel = fe as Panel;
             if (panel is null)
@@ -74,6 +91,10 @@ public static class ShineBehavior
 
             fe.MouseEnter += OnMouseEnter;
         };
+        fe.Loaded += onLoaded;
+        // Enabled after the element has loaded: Loaded won't fire again
+        if (fe.IsLoaded)
+            onLoaded(fe, new RoutedEventArgs());
     }
 
     private static void OnMouseEnter(object sender, MouseEventArgs e)

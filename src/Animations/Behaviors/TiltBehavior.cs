@@ -36,6 +36,7 @@ public static class TiltBehavior
         public ScaleTransform? Scale;
         public bool IsHovering;
         public FrameworkElement? Element;
+        public EventHandler? Render;
     }
 
     private static void OnIsEnabledChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -56,15 +57,43 @@ public static class TiltBehavior
                 TargetScale = 1.0,
                 Element = fe
             };
+            state.Render = (s, _) => OnRender(state);
             fe.SetValue(TiltStateProperty, state);
 
             fe.MouseMove += OnMouseMove;
             fe.MouseEnter += OnMouseEnter;
             fe.MouseLeave += OnMouseLeave;
+            fe.Loaded += OnLoaded;
+            fe.Unloaded += OnUnloaded;
 
-            // Use composition target rendering for smooth lerping
-            CompositionTarget.Rendering += (s, _) => OnRender(state);
+            // Use composition target rendering for smooth lerping (detached while unloaded)
+            CompositionTarget.Rendering += state.Render;
         }
+        else if (fe.GetValue(TiltStateProperty) is TiltState state)
+        {
+            CompositionTarget.Rendering -= state.Render;
+            fe.MouseMove -= OnMouseMove;
+            fe.MouseEnter -= OnMouseEnter;
+            fe.MouseLeave -= OnMouseLeave;
+            fe.Loaded -= OnLoaded;
+            fe.Unloaded -= OnUnloaded;
+            fe.ClearValue(TiltStateProperty);
+        }
+    }
+
+    private static void OnLoaded(object sender, RoutedEventArgs e)
+    {
+        if (sender is FrameworkElement fe && fe.GetValue(TiltStateProperty) is TiltState state)
+        {
+            CompositionTarget.Rendering -= state.Render;
+            CompositionTarget.Rendering += state.Render;
+        }
+    }
+
+    private static void OnUnloaded(object sender, RoutedEventArgs e)
+    {
+        if (sender is FrameworkElement fe && fe.GetValue(TiltStateProperty) is TiltState state)
+            CompositionTarget.Rendering -= state.Render;
     }
 
     private static void OnMouseEnter(object sender, MouseEventArgs e)
