@@ -216,6 +216,7 @@ namespace ProductionZoneTemplatesApp.Data
                     ws.Cell(currentRow, 1).Value = "TOTAL";
                     ws.Cell(currentRow, 1).Style.Font.Bold = true;
 
+                    int grandTotal = 0;
                     for (int r = 0; r < routes.Count; r++)
                     {
                         int colTotal = 0;
@@ -226,12 +227,8 @@ namespace ProductionZoneTemplatesApp.Data
                         }
                         WriteQtyCell(ws, currentRow, r + 2, colTotal, settings);
                         ws.Cell(currentRow, r + 2).Style.Font.Bold = true;
+                        grandTotal += colTotal;
                     }
-
-                    int grandTotal = 0;
-                    foreach (var p in displayProducts)
-                        foreach (var route in routes)
-                            if (routeData.TryGetValue(route.Id, out var rd) && rd.TryGetValue(p.Id, out int q)) grandTotal += q;
 
                     WriteQtyCell(ws, currentRow, routes.Count + 2, grandTotal, settings);
                     ws.Cell(currentRow, routes.Count + 2).Style.Font.Bold = true;
