@@ -70,7 +70,7 @@ public static class HoverLiftBehavior
             var transforms = MicroInteractions.EnsureTransforms(fe);
             var shadow = GetAnimatableShadow(fe);
 
-            transforms.Item1.BeginAnimation(TranslateTransform.YProperty,
+            transforms.translate.BeginAnimation(TranslateTransform.YProperty,
                 MicroInteractions.CreateDoubleTo(lift, MicroInteractions.Normal));
 
             shadow.BeginAnimation(DropShadowEffect.BlurRadiusProperty,
@@ -97,7 +97,7 @@ public static class HoverLiftBehavior
                 Oscillations = 1
             };
 
-            transforms.Item1.BeginAnimation(TranslateTransform.YProperty,
+            transforms.translate.BeginAnimation(TranslateTransform.YProperty,
                 MicroInteractions.CreateDoubleTo(0, MicroInteractions.Slow, elastic));
 
             shadow.BeginAnimation(DropShadowEffect.BlurRadiusProperty,
