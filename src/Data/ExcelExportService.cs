@@ -62,7 +62,7 @@ namespace ProductionZoneTemplatesApp.Data
                 ApplyTitleStyling(ws, currentRow, visibleCols.Count, settings);
                 currentRow++;
 
-                int firstDataRow = currentRow;
+                int headerRow = currentRow;
 
                 // 🏷️ Header coloane
                 for (int c = 0; c < visibleCols.Count; c++)
@@ -70,7 +70,7 @@ namespace ProductionZoneTemplatesApp.Data
                 ApplyHeaderStyling(ws, currentRow, visibleCols.Count, settings);
                 currentRow++;
 
-                int firstDataRowActual = currentRow;
+                int firstDataRow = currentRow;
 
                 // 📊 Date produse
                 foreach (var p in displayProducts)
@@ -109,15 +109,15 @@ namespace ProductionZoneTemplatesApp.Data
                 int lastDataRow = currentRow - 1;
 
                 // 🎨 Formatare date
-                if (firstDataRowActual <= lastDataRow)
-                    ApplyDataFormatting(ws, firstDataRowActual, lastDataRow, visibleCols.Count, settings);
+                if (firstDataRow <= lastDataRow)
+                    ApplyDataFormatting(ws, firstDataRow, lastDataRow, visibleCols.Count, settings);
 
                 // 🎨 Formatare condiționată
-                if (firstDataRowActual <= lastDataRow)
-                    ApplyConditionalFormatting(ws, firstDataRowActual, lastDataRow, visibleCols, settings);
+                if (firstDataRow <= lastDataRow)
+                    ApplyConditionalFormatting(ws, firstDataRow, lastDataRow, visibleCols, settings);
 
                 // 🎨 Setări sheet (borduri, freeze, orientare)
-                ApplySheetSettings(ws, firstDataRow, visibleCols.Count, settings);
+                ApplySheetSettings(ws, headerRow, visibleCols.Count, settings);
 
                 workbook.SaveAs(filePath);
                 Log.Information("[ExcelExportService] Production export saved to {FilePath}", filePath);
@@ -162,7 +162,7 @@ namespace ProductionZoneTemplatesApp.Data
                 ApplyTitleStyling(ws, currentRow, colCount, settings);
                 currentRow++;
 
-                int firstDataRow = currentRow;
+                int headerRow = currentRow;
 
                 // 🏷️ Header
                 ws.Cell(currentRow, 1).Value = "Produs";
@@ -185,7 +185,7 @@ namespace ProductionZoneTemplatesApp.Data
 
                 currentRow++;
 
-                int firstDataRowActual = currentRow;
+                int firstDataRow = currentRow;
 
                 // 📊 Date
                 foreach (var p in displayProducts)
@@ -211,7 +211,7 @@ namespace ProductionZoneTemplatesApp.Data
                 int lastDataRow = currentRow - 1;
 
                 // 🧮 Rândul TOTAL
-                if (settings.ShowTotal && firstDataRowActual <= lastDataRow)
+                if (settings.ShowTotal && firstDataRow <= lastDataRow)
                 {
                     ws.Cell(currentRow, 1).Value = "TOTAL";
                     ws.Cell(currentRow, 1).Style.Font.Bold = true;
@@ -237,13 +237,13 @@ namespace ProductionZoneTemplatesApp.Data
                 }
 
                 // 🎨 Formatare sheet
-                if (firstDataRowActual <= lastDataRow)
-                    ApplyDataFormatting(ws, firstDataRowActual, lastDataRow, colCount, settings);
+                if (firstDataRow <= lastDataRow)
+                    ApplyDataFormatting(ws, firstDataRow, lastDataRow, colCount, settings);
 
-                if (firstDataRowActual <= lastDataRow)
-                    ApplyConditionalFormattingRange(ws, firstDataRowActual, lastDataRow, 2, colCount, settings);
+                if (firstDataRow <= lastDataRow)
+                    ApplyConditionalFormattingRange(ws, firstDataRow, lastDataRow, 2, colCount, settings);
 
-                ApplySheetSettings(ws, firstDataRow, colCount, settings);
+                ApplySheetSettings(ws, headerRow, colCount, settings);
 
                 workbook.SaveAs(filePath);
                 Log.Information("[ExcelExportService] Delivery export saved to {FilePath}", filePath);
