@@ -93,7 +93,7 @@ namespace ProductionZoneTemplatesApp.Data
         public bool AutoFitColumns { get; set; } = true;
         public bool VerticalStoreHeaders { get; set; }
 
-        // 🎨 Highlight zeros (nou)
+        // 🎨 Highlight zeros
         public bool HighlightZeros { get; set; }
         public string HighlightZeroColor { get; set; } = "#FFF3CD";       // Amber pale
         public bool HighlightNegatives { get; set; }
@@ -102,38 +102,38 @@ namespace ProductionZoneTemplatesApp.Data
         public int TargetThreshold { get; set; } = 100;
         public string HighlightAboveTargetColor { get; set; } = "#D4EDDA"; // Green pale
 
-        // 🎨 Alternating rows (nou)
+        // 🎨 Alternating rows
         public bool UseAlternatingRows { get; set; }
         public string AlternatingRowColor { get; set; } = "#F8F9FA";     // Cool gray pale
 
-        // 🏷️ Grupare magazine (nou)
+        // 🏷️ Grupare magazine
         public bool MergeStoreHeaders { get; set; }
 
-        // 🎨 Fonturi (nou)
+        // 🎨 Fonturi
         /// <summary>Font global pentru tot: Calibri, Arial, Verdana, Segoe UI.</summary>
         public string FontFamily { get; set; } = "Segoe UI";
         public double HeaderFontSize { get; set; }                         // Dacă 0, inherit FontSize
         /// <summary>Culoare text header: #000000 = negru.</summary>
         public string HeaderFontColor { get; set; } = "#000000";           // Black default
 
-        // 🎨 Borduri (nou)
+        // 🎨 Borduri
         /// <summary>Tip bordură: Thin, Medium, Thick, Double, Dotted, Dashed, None.</summary>
         public string BorderStyle { get; set; } = "Thin";                 // Thin | Medium | Thick | Double | Dotted | Dashed | None
         /// <summary>Culoare bordură: #D0D0D0 = gri deschis.</summary>
         public string BorderColor { get; set; } = "#D0D0D0";             // Light gray default
 
-        // 📋 Antet companie (nou)
+        // 📋 Antet companie
         public bool ShowCompanyLogo { get; set; }
         /// <summary>Calea completă către logo.</summary>
         public string CompanyLogoPath { get; set; } = "";                  // Path la logo
 
-        // 📏 Padding & stilizare (nou)
+        // 📏 Padding & stilizare
         public double RowHeight { get; set; }                              // 0 = auto, else set height in points
         public double HeaderRowHeight { get; set; }                        // 0 = auto
         public string TitleFontColor { get; set; } = "#000000";           // Black default
         public string TitleBackgroundColor { get; set; } = "";             // Empty = white
 
-        // 🔢 Formatare număr (nou)
+        // 🔢 Formatare număr
         public string DataAlignment { get; set; } = "Left";               // "Left" | "Center" | "Right"
         public string HeaderAlignment { get; set; } = "Center";           // "Left" | "Center" | "Right"
         public string NumberFormatQuantity { get; set; } = "#,##0";       // Pentru cantități (zero trailing)
