@@ -8,7 +8,7 @@ namespace ProductionZoneTemplatesApp.Data
 {
     /// <summary>
     /// Singleton settings service pentru Excel export.
-    /// Salvat în %APPDATA%\HidrogenONE\ProductionZone\excel_export_settings.json.
+    /// Salvat în %APPDATA%\BelneVel\ProductionZone\excel_export_settings.json.
     /// </summary>
     public class ExcelExportSettingsService : IExcelExportSettingsService
     {
