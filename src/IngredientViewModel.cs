@@ -29,7 +29,7 @@ public class IngredientViewModel
             if (StockQty % 1 != 0)
                 return $"{StockQty:F2} {Unit}";
             
-            return $"{((int)StockQty)} {Unit}";
+            return $"{(int)StockQty} {Unit}";
         }
     }
 }

@@ -20,8 +20,7 @@ public static class ZoneTemplatesRepository
         if (resp == null || resp.Count == 0)
             return ZoneTemplateType.Production;
 
-        var val = resp.Values.FirstOrDefault();
-        return (ZoneTemplateType)val;
+        return (ZoneTemplateType)resp.Values.FirstOrDefault();
     }
 
     public static async Task SetTemplateAsync(int zoneId, ZoneTemplateType t)

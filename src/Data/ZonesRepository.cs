@@ -9,7 +9,6 @@ public static class ZonesRepository
         // OFFLINE MODE: Returnează zone dummy
         if (OfflineModeService.Instance.IsOfflineMode)
         {
-            await Task.CompletedTask;
             return new List<ProductionZone>
             {
                 new ProductionZone { Id = 1, Name = "Producție Principală" },
@@ -17,11 +16,9 @@ public static class ZonesRepository
             };
         }
 
-        List<ZoneDto>? dtos = null;
-
         // IMPORTANT: endpoint-ul tău oficial este /api/zones (LIST)
         // Ordinea: întâi cele /api (oficiale), apoi alternativele (legacy).
-        dtos = await TryGetAsync("/api/zones");
+        var dtos = await TryGetAsync("/api/zones");
         dtos ??= await TryGetAsync("/zones");
         dtos ??= await TryGetAsync("/api/production-zones");
         dtos ??= await TryGetAsync("/production-zones");

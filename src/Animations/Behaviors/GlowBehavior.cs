@@ -73,9 +73,8 @@ public static class GlowBehavior
                 MicroInteractions.CreateDoubleTo(25, MicroInteractions.Normal));
             shadow.BeginAnimation(DropShadowEffect.OpacityProperty,
                 MicroInteractions.CreateDoubleTo(0.6, MicroInteractions.Normal));
-            
-            var colorAnim = MicroInteractions.CreateColor(glowColor, MicroInteractions.Normal);
-            shadow.BeginAnimation(DropShadowEffect.ColorProperty, colorAnim);
+            shadow.BeginAnimation(DropShadowEffect.ColorProperty,
+                MicroInteractions.CreateColor(glowColor, MicroInteractions.Normal));
         }
         catch (InvalidOperationException) { }
     }
