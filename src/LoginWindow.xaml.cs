@@ -25,7 +25,7 @@ public partial class LoginWindow : Window
         try
         {
             using var probe = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(3) };
-            var baseUrl = Data.ApiHttp.BaseUrl ?? "https://platform.example/platform-api";
+            var baseUrl = ApiHttp.BaseUrl ?? "https://platform.example/platform-api";
             var resp = await probe.GetAsync($"{baseUrl}/config");
             _isOffline = !resp.IsSuccessStatusCode;
         }

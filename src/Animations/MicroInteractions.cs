@@ -35,7 +35,7 @@ public static partial class MicroInteractions
     public static DoubleAnimation CreateDoubleTo(double to, Duration duration, IEasingFunction? ease = null) =>
         new() { To = to, Duration = duration, EasingFunction = ease ?? EaseOut };
 
-    public static ColorAnimation CreateColor(System.Windows.Media.Color to, Duration duration, IEasingFunction? ease = null) =>
+    public static ColorAnimation CreateColor(Color to, Duration duration, IEasingFunction? ease = null) =>
         new() { To = to, Duration = duration, EasingFunction = ease ?? EaseOut };
 
     /// <summary>
@@ -78,7 +78,7 @@ public static partial class MicroInteractions
         group.Children.Add(scale2);
         group.Children.Add(skew);
         fe.RenderTransform = group;
-        fe.RenderTransformOrigin = new System.Windows.Point(0.5, 0.5);
+        fe.RenderTransformOrigin = new Point(0.5, 0.5);
         return (translate2, scale2);
     }
 

@@ -35,14 +35,14 @@ public static class ShimmerBehavior
 
                 var shimmerBrush = new LinearGradientBrush
                 {
-                    StartPoint = new System.Windows.Point(0, 0.5),
-                    EndPoint = new System.Windows.Point(1, 0.5),
+                    StartPoint = new Point(0, 0.5),
+                    EndPoint = new Point(1, 0.5),
                     SpreadMethod = GradientSpreadMethod.Pad
                 };
                 
-                var gs0 = new GradientStop { Color = System.Windows.Media.Color.FromArgb(255, 26, 35, 50), Offset = 0.0 };
-                var gs1 = new GradientStop { Color = System.Windows.Media.Color.FromArgb(255, 36, 48, 68), Offset = 0.4 };
-                var gs2 = new GradientStop { Color = System.Windows.Media.Color.FromArgb(255, 26, 35, 50), Offset = 0.8 };
+                var gs0 = new GradientStop { Color = Color.FromArgb(255, 26, 35, 50), Offset = 0.0 };
+                var gs1 = new GradientStop { Color = Color.FromArgb(255, 36, 48, 68), Offset = 0.4 };
+                var gs2 = new GradientStop { Color = Color.FromArgb(255, 26, 35, 50), Offset = 0.8 };
 
                 shimmerBrush.GradientStops.Add(gs0);
                 shimmerBrush.GradientStops.Add(gs1);

@@ -64,16 +64,16 @@ public static class ShineBehavior
                 IsHitTestVisible = false,
                 Fill = new LinearGradientBrush
                 {
-                    StartPoint = new System.Windows.Point(0, 0),
-                    EndPoint = new System.Windows.Point(1, 1),
+                    StartPoint = new Point(0, 0),
+                    EndPoint = new Point(1, 1),
                     GradientStops =
                     {
-                        new GradientStop(System.Windows.Media.Colors.Transparent, 0),
-                        new GradientStop(System.Windows.Media.Colors.Transparent, 0.35),
-                        new GradientStop(System.Windows.Media.Color.FromArgb(20, 255, 255, 255), 0.45),
-                        new GradientStop(System.Windows.Media.Color.FromArgb(20, 255, 255, 255), 0.55),
-                        new GradientStop(System.Windows.Media.Colors.Transparent, 0.65),
-                        new GradientStop(System.Windows.Media.Colors.Transparent, 1)
+                        new GradientStop(Colors.Transparent, 0),
+                        new GradientStop(Colors.Transparent, 0.35),
+                        new GradientStop(Color.FromArgb(20, 255, 255, 255), 0.45),
+                        new GradientStop(Color.FromArgb(20, 255, 255, 255), 0.55),
+                        new GradientStop(Colors.Transparent, 0.65),
+                        new GradientStop(Colors.Transparent, 1)
                     }
                 },
                 RenderTransform = new TranslateTransform(-300, 0),
